@@ -1,0 +1,41 @@
+using System.Windows.Controls;
+
+namespace Fentetia.Pcee.Dtpc
+{
+    public partial class ProfileEditorMainView : UserControl
+    {
+        public ProfileEditorMainView()
+        {
+            InitializeComponent();
+            Loaded += OnLoaded;
+        }
+
+        /// <summary>
+        /// The view model is read at load time, because DataContext may not be set while the
+        /// constructor runs.
+        /// </summary>
+        private void OnLoaded(object sender, System.Windows.RoutedEventArgs e)
+        {
+            UpdateRestoreTooltipText();
+
+            // The subscription is added on every Loaded event and never removed.
+            Model.PropertyChanged += (s, e2) =>
+            {
+                if (e2.PropertyName == "SelectedSku")
+                {
+                    UpdateRestoreTooltipText();
+                }
+            };
+        }
+
+        private void UpdateRestoreTooltipText()
+        {
+            // SKU 1 shows "Restore to Default"; every other SKU shows "Reset to 0 dB".
+            ProfileEditor.RestoreButtonTooltipTextBlock.Text = (Model.SelectedSku == 1) 
+                ? "Restore to Default"
+                : "Reset to 0 dB";
+        }
+
+        private DtpcProfileEditorViewModel Model => DataContext as DtpcProfileEditorViewModel;
+    }
+}
