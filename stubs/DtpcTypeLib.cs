@@ -104,6 +104,13 @@ namespace DTPC_TypeLib
         static AudioRegulatorPatch regulatorPatch = FactoryRegulatorPatch();
 
         /// <summary>
+        /// Initialize's tuning mode and the window the visualization is drawn into.
+        /// </summary>
+        public static int TuningMode { get; private set; }
+
+        public static long VisualizationHandle { get; private set; }
+
+        /// <summary>
         /// The last flag set given to SetTechnologyMasterEnables.
         /// </summary>
         public static uint TechnologyMasterEnables { get; private set; }
@@ -163,6 +170,8 @@ namespace DTPC_TypeLib
 
         public void Initialize(int tuningMode, long visualizationHandle, int pumpSilence)
         {
+            TuningMode = tuningMode;
+            VisualizationHandle = visualizationHandle;
             PumpSilence = pumpSilence;
         }
 

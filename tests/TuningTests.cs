@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Fentetia.Pcee.Dtpc.Interop;
+using Fentetia.Pcee.Dtpc.MVC.Model;
 using Fentetia.Pcee.Dtpc.Tuning;
 using Xunit;
 
@@ -24,6 +25,17 @@ namespace Fentetia.Pcee.Dtpc.Tests
             TuningViewModel tuning = new TuningViewModel();
             tuning.OnViewReady(IntPtr.Zero);
             return tuning;
+        }
+
+        [Fact]
+        public void ViewReadyStartsTheEngineInTuningModeDrawingIntoTheView()
+        {
+            TuningViewModel tuning = new MainModel().TuningViewModel;
+            tuning.OnViewReady(new IntPtr(0x1234));
+            Assert.Equal(1, DTPC_TypeLib.FentetiaPCEE4DTPCCoClassClass.TuningMode);
+            Assert.Equal(0x1234, DTPC_TypeLib.FentetiaPCEE4DTPCCoClassClass.VisualizationHandle);
+            Assert.NotEmpty(tuning.OptimizerManualTuning.EqualizerValues);
+            Assert.NotEmpty(tuning.RegulatorManualTuning.IsolateValues);
         }
 
         [Fact]
