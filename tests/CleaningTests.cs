@@ -1,17 +1,12 @@
 using Fentetia.Pcee.Dtpc.ImportExport;
 using Xunit;
+using static Fentetia.Pcee.Dtpc.Tests.TestRegistry;
 
 namespace Fentetia.Pcee.Dtpc.Tests
 {
     public class CleaningTests
     {
-        const string Patch = "{30700000-0000-0000-0000-000000000000},1";
-        const string Enable = "{8A920000-0000-0000-0000-000000000000},1";
-        const string Control41 = "{DD0D0000-0000-0000-0000-000000000000},41";
         const string Control58 = "{DD0D0000-0000-0000-0000-000000000000},58";
-        const string Movie = "{A1B40100-0000-0000-0000-000000000000},1";
-        const string DemoMovie = "{E6BAF100-0000-0000-0000-000000000000},1";
-        const string Music = "{A1B40200-0000-0000-0000-000000000000},1";
         const string Game = "{A1B40300-0000-0000-0000-000000000000},1";
         const string Other = "{12340100-0000-0000-0000-000000000000},1";
 

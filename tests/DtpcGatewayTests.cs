@@ -9,8 +9,7 @@ namespace Fentetia.Pcee.Dtpc.Tests
         [Fact]
         public void OptimizerChannelsLandInTheirOwnFortySlotBlocks()
         {
-            DtpcGateway gateway = new DtpcGateway();
-            gateway.Initialize();
+            DtpcGateway gateway = TuningTests.Engine();
             Interop.AudioOptimizerPatch saved = gateway.GetAudioOptimizerPatch();
             try
             {
@@ -44,8 +43,7 @@ namespace Fentetia.Pcee.Dtpc.Tests
         [Fact]
         public void RegulatorRowsAndIsolatesCopyBothWays()
         {
-            DtpcGateway gateway = new DtpcGateway();
-            gateway.Initialize();
+            DtpcGateway gateway = TuningTests.Engine();
             Interop.AudioRegulatorPatch saved = gateway.GetAudioRegulatorPatch();
             try
             {

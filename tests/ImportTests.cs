@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Fentetia.Pcee.Dtpc.ImportExport;
 using Xunit;
+using static Fentetia.Pcee.Dtpc.Tests.TestRegistry;
 
 namespace Fentetia.Pcee.Dtpc.Tests
 {
@@ -12,13 +13,7 @@ namespace Fentetia.Pcee.Dtpc.Tests
     /// </summary>
     public class ImportTests
     {
-        const string Patch = "{30700000-0000-0000-0000-000000000000},1";
-        const string Enable = "{8A920000-0000-0000-0000-000000000000},1";
-        const string Control41 = "{DD0D0000-0000-0000-0000-000000000000},41";
         const string Control45 = "{DD0D0000-0000-0000-0000-000000000000},45";
-        const string Movie = "{A1B40100-0000-0000-0000-000000000000},1";
-        const string DemoMovie = "{E6BAF100-0000-0000-0000-000000000000},1";
-        const string Music = "{A1B40200-0000-0000-0000-000000000000},1";
 
         static readonly string[] Triggers = Enumerable.Range(0, 3).Select(i => "{24E0220" + i + "-B93E-4d03-B823-71DA9511DBF0},0")
             .Concat(Enumerable.Range(0, 7).Select(i => "{871C7B0" + i + "-EC43-4a75-B3D7-EEFF13A27E83},0")).ToArray();

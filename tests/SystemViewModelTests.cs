@@ -10,13 +10,6 @@ namespace Fentetia.Pcee.Dtpc.Tests
     {
         const string HardwareIds = "DTPC_RENDER_HARDWARE_IDS";
 
-        static DtpcGateway Engine()
-        {
-            DtpcGateway gateway = new DtpcGateway();
-            gateway.Initialize();
-            return gateway;
-        }
-
         [Fact]
         public void FeatureEnablesSendTheWholeFlagSetOnlyOnAChange()
         {
@@ -46,7 +39,7 @@ namespace Fentetia.Pcee.Dtpc.Tests
             system.KeepLibraryLoadedWhenOff = true;
             system.MonoSpeakerFillEnable = true;
 
-            DtpcGateway engine = Engine();
+            DtpcGateway engine = TuningTests.Engine();
             Assert.True(engine.AllowAudioOptimizerWhenFentetiaOff);
             Assert.False(engine.AllowAudioRegulatorWhenFentetiaOff);
             Assert.False(engine.AllowAudioOptimizerWhenDemoOff);
@@ -70,7 +63,7 @@ namespace Fentetia.Pcee.Dtpc.Tests
             system.VisualizationSamplingPeriod = 20;
 
             Assert.Equal(2, changes);
-            Assert.Equal(6, Engine().AudioMaximizerGain);
+            Assert.Equal(6, TuningTests.Engine().AudioMaximizerGain);
             Assert.Equal(20, system.VisualizationSamplingPeriod);
         }
 

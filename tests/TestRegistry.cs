@@ -18,6 +18,14 @@ namespace Fentetia.Pcee.Dtpc.Tests
         public const string DynamicKeys = @"SOFTWARE\Fentetia\PCEE4\DynamicKeys";
         public const string StaticKeys = @"SOFTWARE\Fentetia\PCEE4\StaticKeys";
 
+        // Value names of the groups that Helper tells apart.
+        public const string Patch = "{30700000-0000-0000-0000-000000000000},1";
+        public const string Enable = "{8A920000-0000-0000-0000-000000000000},1";
+        public const string Control41 = "{DD0D0000-0000-0000-0000-000000000000},41";
+        public const string Movie = "{A1B40100-0000-0000-0000-000000000000},1";
+        public const string DemoMovie = "{E6BAF100-0000-0000-0000-000000000000},1";
+        public const string Music = "{A1B40200-0000-0000-0000-000000000000},1";
+
         static TestRegistry()
         {
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "dtpc-registry-" + Guid.NewGuid()));

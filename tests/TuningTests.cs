@@ -13,7 +13,10 @@ namespace Fentetia.Pcee.Dtpc.Tests
     /// </summary>
     public class TuningTests
     {
-        static DtpcGateway Engine()
+        /// <summary>
+        /// A gateway of its own on the one engine, to read what the engine holds.
+        /// </summary>
+        internal static DtpcGateway Engine()
         {
             DtpcGateway gateway = new DtpcGateway();
             gateway.Initialize();
