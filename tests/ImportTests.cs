@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Fentetia.Pcee.Dtpc.ImportExport;
+using Fentetia.Pcee.Dtpc.MVC.Model;
 using Xunit;
 using static Fentetia.Pcee.Dtpc.Tests.TestRegistry;
 
@@ -9,7 +10,7 @@ namespace Fentetia.Pcee.Dtpc.Tests
 {
     /// <summary>
     /// Imports as ImportViewModel.ImportFile joins them: the group's Cleaning call, then a new
-    /// Import of the file and its Load call.
+    /// Import of the file and its Load call; and the custom profiles the main model lists at start.
     /// </summary>
     public class ImportTests
     {
@@ -101,6 +102,16 @@ namespace Fentetia.Pcee.Dtpc.Tests
         {
             TestRegistry.Reset(makeKeys: false);
             Assert.ThrowsAny<Exception>(() => new Import(WriteInx(true)).Load());
+        }
+
+        [Fact]
+        public void TheImportPageListsTheCustomProfilesAtStart()
+        {
+            TestRegistry.Reset();
+            TestRegistry.Set(TestRegistry.DynamicKeys, "{E6BA0300-0000-0000-0000-000000000000},1", Movie);
+            TestRegistry.Set(TestRegistry.StaticKeys, "{E6BAF200-0000-0000-0000-000000000000},1");
+
+            Assert.Equal(new[] { ProfileType.Music, ProfileType.Game }, new MainModel().ImportViewModel.CustomProfiles.ToArray());
         }
     }
 }

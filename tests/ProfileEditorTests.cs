@@ -8,6 +8,8 @@ namespace Fentetia.Pcee.Dtpc.Tests
         [Fact]
         public void ChangingTheSkuRaisesTheNameTheViewWaitsFor()
         {
+            // The main model reads the registry: Mono's, in the test's temporary folder.
+            TestRegistry.Reset();
             DtpcProfileEditorViewModel profileEditor = new MVC.Model.MainModel().ProfileEditorViewModel;
             List<string> changes = new List<string>();
             profileEditor.PropertyChanged += (sender, e) => changes.Add(e.PropertyName);

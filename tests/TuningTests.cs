@@ -33,6 +33,8 @@ namespace Fentetia.Pcee.Dtpc.Tests
         [Fact]
         public void ViewReadyStartsTheEngineInTuningModeDrawingIntoTheView()
         {
+            // The main model reads the registry: Mono's, in the test's temporary folder.
+            TestRegistry.Reset();
             TuningViewModel tuning = new MainModel().TuningViewModel;
             tuning.OnViewReady(new IntPtr(0x1234));
             Assert.Equal(1, DTPC_TypeLib.FentetiaPCEE4DTPCCoClassClass.TuningMode);

@@ -13,6 +13,9 @@ namespace Fentetia.Pcee.Dtpc.MVC.Model
             // No system name is given, so the system takes its subsystem id as its name.
             this.SystemViewModel = new SystemViewModel(null);
             this.ImportViewModel = new ImportViewModel();
+            // The Import page lists the registry's custom profiles from the start, not only after
+            // the first import or clear.
+            this.ImportViewModel.RefreshCustomProfiles();
             this.TuningViewModel = new TuningViewModel();
             this.ProfileEditorViewModel = new DtpcProfileEditorViewModel();
         }
