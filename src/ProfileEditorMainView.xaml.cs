@@ -8,6 +8,7 @@ namespace Fentetia.Pcee.Dtpc
         {
             InitializeComponent();
             Loaded += OnLoaded;
+            Unloaded += (s, e) => Model.PropertyChanged -= OnModelPropertyChanged;
         }
 
         /// <summary>
@@ -18,14 +19,16 @@ namespace Fentetia.Pcee.Dtpc
         {
             UpdateRestoreTooltipText();
 
-            // The subscription is added on every Loaded event and never removed.
-            Model.PropertyChanged += (s, e2) =>
+            // The subscription is added on every Loaded event and removed on Unloaded.
+            Model.PropertyChanged += OnModelPropertyChanged;
+        }
+
+        private void OnModelPropertyChanged(object s, System.ComponentModel.PropertyChangedEventArgs e2)
+        {
+            if (e2.PropertyName == "SelectedSku")
             {
-                if (e2.PropertyName == "SelectedSku")
-                {
-                    UpdateRestoreTooltipText();
-                }
-            };
+                UpdateRestoreTooltipText();
+            }
         }
 
         private void UpdateRestoreTooltipText()
