@@ -73,10 +73,9 @@ namespace Fentetia.Pcee.Dtpc.ImportExport
                 Filter = "Setup file (.inx)|*.inx"
             };
 
-            var result = dialog.ShowDialog();
             // ShowDialog returns a nullable bool, and only an explicit true (a file was chosen)
             // leads to an import. Cancelling returns false, and nothing is changed.
-            if (result.GetValueOrDefault() == true && result != null )
+            if (dialog.ShowDialog() == true)
             {
                 this.Model.ImportFile(type, dialog.FileName);
             }
