@@ -237,30 +237,24 @@ namespace Fentetia.Pcee.Dtpc.ImportExport
             {
                 // This resets the context to the first line of the current section. It returns
                 // false when the section is missing or empty.
-                int result = SetupApi.SetupFindFirstLine(fileHandle, section, null, ref context);
-                bool success = (result != 0);
-                return success;
+                return SetupApi.SetupFindFirstLine(fileHandle, section, null, ref context) != 0;
             }
 
             public bool FindNextValue()
             {
                 // Advancing from the context into the same context is fine, because the structure
                 // is passed by value both ways.
-                int result = SetupApi.SetupFindNextLine(ref context, out context);
-                bool success = (result != 0);
-                return success;
+                return SetupApi.SetupFindNextLine(ref context, out context) != 0;
             }
 
             private string GetStringField(int index)
             {
                 StringBuilder sb = new StringBuilder(MaxString);
-                string value;
                 uint requiredSize = 0;
                 // The return value is ignored. On failure the buffer stays empty, so the field
                 // reads as an empty string.
                 SetupApi.SetupGetStringField(ref context, index, sb, sb.Capacity, out requiredSize);
-                value = sb.ToString();
-                return value;
+                return sb.ToString();
             }
 
             private int GetIntField(int index)

@@ -214,8 +214,7 @@ namespace Fentetia.Pcee.Dtpc.Tuning
         {
             // Throws when the selected channel is not in the patch, so SelectedChannel must come
             // from AvailableChannels.
-            var selectedChannel = this.patchValue.Channels.First(x => x.Channel == this.SelectedChannel);
-            return selectedChannel;
+            return this.patchValue.Channels.First(x => x.Channel == this.SelectedChannel);
         }
     }
 }

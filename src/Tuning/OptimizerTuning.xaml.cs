@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -27,8 +26,7 @@ namespace Fentetia.Pcee.Dtpc.Tuning
             var vm = (this.DataContext as TuningViewModel).OptimizerManualTuning;
             // The slider's data item is looked up by reference, so this must match the current
             // EqualizerValues objects.
-            var bandList = new List<EqualizerValueInfo>(vm.EqualizerValues);
-            vm.SelectedBand = bandList.IndexOf(slider.DataContext as EqualizerValueInfo);
+            vm.SelectedBand = vm.EqualizerValues.IndexOf(slider.DataContext as EqualizerValueInfo);
         }
     }
 }

@@ -175,11 +175,10 @@ namespace Fentetia.Pcee.Dtpc.Tuning
         /// </summary>
         private void SetEqualizerValue(int index, float value)
         {
-            var patch = this.patchValue;
-            if (patch.Thresholds[1, index] != value)
+            if (this.patchValue.Thresholds[1, index] != value)
             {
-                patch.Thresholds[1, index] = value;
-                patch.Thresholds[0, index] = value - 12.0f;
+                this.patchValue.Thresholds[1, index] = value;
+                this.patchValue.Thresholds[0, index] = value - 12.0f;
                 this.dtpcGateway.SetAudioRegulatorPatch(this.patchValue);
             }
 
@@ -188,10 +187,9 @@ namespace Fentetia.Pcee.Dtpc.Tuning
 
         private void SetIsolateValue(int index, bool value)
         {
-            var patch = this.patchValue;
-            if (patch.Isolates[index] != value)
+            if (this.patchValue.Isolates[index] != value)
             {
-                patch.Isolates[index] = value;
+                this.patchValue.Isolates[index] = value;
                 this.dtpcGateway.SetAudioRegulatorPatch(this.patchValue);
             }
         }

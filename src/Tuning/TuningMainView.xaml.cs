@@ -36,8 +36,7 @@ namespace Fentetia.Pcee.Dtpc.Tuning
         private void OnViewReady()
         {
             // Get handle to our windows form control for the visualization rendering control
-            IntPtr TuningMainHandle = VisualizationRenderElement.Handle;
-            Model.OnViewReady(TuningMainHandle);
+            Model.OnViewReady(VisualizationRenderElement.Handle);
         }
     }
 }
