@@ -94,26 +94,26 @@ namespace Fentetia.Pcee.Dtpc.Interop
         /// </summary>
         public AudioOptimizerPatch GetAudioOptimizerPatch()
         {
-            DTPC_TypeLib.AudioOptimizerPatch COMcolPatch;
-            asl.GetAudioOptimizerPatch(out COMcolPatch);
+            DTPC_TypeLib.AudioOptimizerPatch comPatch;
+            asl.GetAudioOptimizerPatch(out comPatch);
             AudioOptimizerPatch patch = new AudioOptimizerPatch();
-            patch.Frequencies = new float[COMcolPatch.audioOptimizerFreqBands];
-            for (int i = 0; i < COMcolPatch.audioOptimizerFreqBands; i++)
+            patch.Frequencies = new float[comPatch.audioOptimizerFreqBands];
+            for (int i = 0; i < comPatch.audioOptimizerFreqBands; i++)
             {
-                patch.Frequencies[i] = COMcolPatch.audioOptimizerFreq[i];
+                patch.Frequencies[i] = comPatch.audioOptimizerFreq[i];
             }
 
-            patch.Channels = new AudioOptimizerPatch.ChannelGains[COMcolPatch.audioOptimizerOutChannels];
-            for (int c = 0; c < COMcolPatch.audioOptimizerOutChannels; c++)
+            patch.Channels = new AudioOptimizerPatch.ChannelGains[comPatch.audioOptimizerOutChannels];
+            for (int c = 0; c < comPatch.audioOptimizerOutChannels; c++)
             {
                 AudioOptimizerPatch.ChannelGains cg = new AudioOptimizerPatch.ChannelGains();
                 // Channel numbers come from the loop index, so output channel c maps to
                 // AudioChannel value c.
                 cg.Channel = (AudioChannel)c;
-                cg.Gains = new float[COMcolPatch.audioOptimizerFreqBands];
+                cg.Gains = new float[comPatch.audioOptimizerFreqBands];
                 // Gains are stored channel-major with a stride of 40 per channel: channel 2, band
                 // 5 is index 85.
-                for (int f = 0; f < COMcolPatch.audioOptimizerFreqBands; f++) { cg.Gains[f] = COMcolPatch.audioOptimizerGain[f + c * 40]; }
+                for (int f = 0; f < comPatch.audioOptimizerFreqBands; f++) { cg.Gains[f] = comPatch.audioOptimizerGain[f + c * 40]; }
                 patch.Channels[c] = cg;
             }
 
@@ -127,30 +127,30 @@ namespace Fentetia.Pcee.Dtpc.Interop
         /// </summary>
         public void SetAudioOptimizerPatch(AudioOptimizerPatch patch)
         {
-            DTPC_TypeLib.AudioOptimizerPatch COMPatch = new DTPC_TypeLib.AudioOptimizerPatch();
-            COMPatch.audioOptimizerOutChannels = (uint)patch.Channels.Length;
-            COMPatch.audioOptimizerFreqBands = (uint)patch.Frequencies.Length;
-            COMPatch.audioOptimizerGainBands = new uint[8];
+            DTPC_TypeLib.AudioOptimizerPatch comPatch = new DTPC_TypeLib.AudioOptimizerPatch();
+            comPatch.audioOptimizerOutChannels = (uint)patch.Channels.Length;
+            comPatch.audioOptimizerFreqBands = (uint)patch.Frequencies.Length;
+            comPatch.audioOptimizerGainBands = new uint[8];
             // Each of the 8 per-channel band counts is set to the shared frequency band count,
             // whether or not that channel is present.
             for (int i = 0; i < 8; i++)
             {
-                COMPatch.audioOptimizerGainBands[i] = COMPatch.audioOptimizerFreqBands;
+                comPatch.audioOptimizerGainBands[i] = comPatch.audioOptimizerFreqBands;
             }
-            COMPatch.audioOptimizerFreq = new float[40];
-            COMPatch.audioOptimizerGain = new float[320];
-            patch.Frequencies.CopyTo(COMPatch.audioOptimizerFreq, 0);
+            comPatch.audioOptimizerFreq = new float[40];
+            comPatch.audioOptimizerGain = new float[320];
+            patch.Frequencies.CopyTo(comPatch.audioOptimizerFreq, 0);
             foreach (AudioOptimizerPatch.ChannelGains cg in patch.Channels)
             {
                 // Each ChannelGains needs at least as many gains as there are frequencies; the
                 // channel's own enum value picks its 40-slot block, not its position in the list.
-                for (int f = 0; f < COMPatch.audioOptimizerFreqBands; f++)
+                for (int f = 0; f < comPatch.audioOptimizerFreqBands; f++)
                 {
-                    COMPatch.audioOptimizerGain[f + (int)cg.Channel * 40] = cg.Gains[f];
+                    comPatch.audioOptimizerGain[f + (int)cg.Channel * 40] = cg.Gains[f];
 
                 }
             }
-            asl.SetAudioOptimizerPatch(ref COMPatch);
+            asl.SetAudioOptimizerPatch(ref comPatch);
 
         }
 
@@ -160,33 +160,33 @@ namespace Fentetia.Pcee.Dtpc.Interop
         /// </summary>
         public AudioRegulatorPatch GetAudioRegulatorPatch()
         {
-            DTPC_TypeLib.AudioRegulatorPatch COMColPatch;
-            asl.GetAudioRegulatorPatch(out COMColPatch);
+            DTPC_TypeLib.AudioRegulatorPatch comPatch;
+            asl.GetAudioRegulatorPatch(out comPatch);
             AudioRegulatorPatch patch = new AudioRegulatorPatch();
 
-            patch.Frequencies = new float[COMColPatch.audioRegulatorFreqBands];
-            for (int i = 0; i < COMColPatch.audioRegulatorFreqBands; i++)
+            patch.Frequencies = new float[comPatch.audioRegulatorFreqBands];
+            for (int i = 0; i < comPatch.audioRegulatorFreqBands; i++)
             {
-                patch.Frequencies[i] = COMColPatch.audioRegulatorFreq[i];
+                patch.Frequencies[i] = comPatch.audioRegulatorFreq[i];
             }
 
-            patch.Thresholds = new float[2, COMColPatch.audioRegulatorFreqBands];
+            patch.Thresholds = new float[2, comPatch.audioRegulatorFreqBands];
             for (int i = 0; i < 2; i++)
             {
-                for (int f = 0; f < COMColPatch.audioRegulatorFreqBands; f++)
+                for (int f = 0; f < comPatch.audioRegulatorFreqBands; f++)
                 {
-                    patch.Thresholds[i, f] = COMColPatch.audioRegulatorThresh[f + 40 * i];
+                    patch.Thresholds[i, f] = comPatch.audioRegulatorThresh[f + 40 * i];
                 }
             }
 
-            patch.TPAmount = COMColPatch.audioRegulatorTPAmount;
-            patch.Overdrive = COMColPatch.audioRegulatorOverdrive;
+            patch.TPAmount = comPatch.audioRegulatorTPAmount;
+            patch.Overdrive = comPatch.audioRegulatorOverdrive;
 
-            patch.Isolates = new Boolean[COMColPatch.audioRegulatorIsolateBands];
-            for (int iso = 0; iso < COMColPatch.audioRegulatorIsolateBands; iso++)
+            patch.Isolates = new Boolean[comPatch.audioRegulatorIsolateBands];
+            for (int iso = 0; iso < comPatch.audioRegulatorIsolateBands; iso++)
             {
                 // Any nonzero isolate flag reads as true.
-                patch.Isolates[iso] = COMColPatch.audioRegulatorIsolate[iso] != 0;
+                patch.Isolates[iso] = comPatch.audioRegulatorIsolate[iso] != 0;
             }
             return patch;
         }
@@ -198,37 +198,37 @@ namespace Fentetia.Pcee.Dtpc.Interop
         /// </summary>
         public void SetAudioRegulatorPatch(AudioRegulatorPatch patch)
         {
-            DTPC_TypeLib.AudioRegulatorPatch COMColPatch = new DTPC_TypeLib.AudioRegulatorPatch();
-            COMColPatch.audioRegulatorFreqBands = (uint)patch.Thresholds.GetLength(1);
-            COMColPatch.audioRegulatorThreshBands = new uint[2];
+            DTPC_TypeLib.AudioRegulatorPatch comPatch = new DTPC_TypeLib.AudioRegulatorPatch();
+            comPatch.audioRegulatorFreqBands = (uint)patch.Thresholds.GetLength(1);
+            comPatch.audioRegulatorThreshBands = new uint[2];
             for (int i = 0; i < 2; i++)
             {
-                COMColPatch.audioRegulatorThreshBands[i] = COMColPatch.audioRegulatorFreqBands;
+                comPatch.audioRegulatorThreshBands[i] = comPatch.audioRegulatorFreqBands;
             }
-            COMColPatch.audioRegulatorFreq = new float[40];
-            COMColPatch.audioRegulatorThresh = new float[80];
-            patch.Frequencies.CopyTo(COMColPatch.audioRegulatorFreq, 0);
+            comPatch.audioRegulatorFreq = new float[40];
+            comPatch.audioRegulatorThresh = new float[80];
+            patch.Frequencies.CopyTo(comPatch.audioRegulatorFreq, 0);
             for (int i = 0; i < 2; i++)
             {
-                for (int f = 0; f < COMColPatch.audioRegulatorFreqBands; f++)
+                for (int f = 0; f < comPatch.audioRegulatorFreqBands; f++)
                 {
-                    COMColPatch.audioRegulatorThresh[f + i * 40] = patch.Thresholds[i, f];
+                    comPatch.audioRegulatorThresh[f + i * 40] = patch.Thresholds[i, f];
                 }
             }
 
-            COMColPatch.audioRegulatorOverdrive = patch.Overdrive;
-            COMColPatch.audioRegulatorTPAmount = patch.TPAmount;
+            comPatch.audioRegulatorOverdrive = patch.Overdrive;
+            comPatch.audioRegulatorTPAmount = patch.TPAmount;
 
-            COMColPatch.audioRegulatorIsolateBands = (uint)patch.Isolates.Length;
+            comPatch.audioRegulatorIsolateBands = (uint)patch.Isolates.Length;
             // Isolate flags live in a fixed 40-slot array; more than 40 flags throws
             // IndexOutOfRangeException.
-            COMColPatch.audioRegulatorIsolate = new int[40];
-            for (int iso = 0; iso < COMColPatch.audioRegulatorIsolateBands; iso++)
+            comPatch.audioRegulatorIsolate = new int[40];
+            for (int iso = 0; iso < comPatch.audioRegulatorIsolateBands; iso++)
             {
-                COMColPatch.audioRegulatorIsolate[iso] = patch.Isolates[iso] ? 1 : 0;
+                comPatch.audioRegulatorIsolate[iso] = patch.Isolates[iso] ? 1 : 0;
             }
 
-            asl.SetAudioRegulatorPatch(ref COMColPatch);
+            asl.SetAudioRegulatorPatch(ref comPatch);
         }
 
         public TuningWASAPIMode TuningWASAPIMode
